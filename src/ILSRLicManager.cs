@@ -1,6 +1,6 @@
 using LicenseSpring;
 using Ralrinor.LicenseManager.Models;
-using Ralrinor.Logging;
+using RalrinorLogging;
 using Microsoft.Extensions.Options;
 
 namespace Ralrinor.LicenseManager
@@ -18,7 +18,7 @@ namespace Ralrinor.LicenseManager
         /// <summary>
         /// License information.
         /// </summary>
-        LicenseInfo? LicenseInfo
+        Models.LicenseInfo? LicenseInfo
         {
             get;
         }
@@ -75,7 +75,7 @@ namespace Ralrinor.LicenseManager
         /// <summary>
         /// The result type lets the current license info be absent.
         /// </summary>
-        LMOptional<LicenseInfo?> GetLicenseInfo();
+        LMOptional<Models.LicenseInfo?> GetLicenseInfo();
         /// <summary>
         /// The result is a flags value and may combine several states.
         /// </summary>

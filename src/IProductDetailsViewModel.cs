@@ -15,7 +15,7 @@ namespace Ralrinor.LicenseManager
         string ProductName { get; set; }
         string TrialPeriod { get; set; }
 
-        void Update(LicenseInfo value);
+        void Update(Models.LicenseInfo value);
 
     }
 }

@@ -6,7 +6,7 @@ using System.ComponentModel;
 namespace Ralrinor.LicenseManager;
 
 
-public class LSRLICConifg
+public partial class LSRLICConifg
 {
     public string ApiKey { get; set; }
     public string SharedKey { get; set; }
@@ -25,7 +25,7 @@ public class LSRLICConifg
 
     public LSRLICExtendedOptions ExtendedOptions { get; set; }
 
-    public void UpdateFromLicenseInfo(LicenseInfo licenseInfo)
+    public void UpdateFromLicenseInfo(Models.LicenseInfo licenseInfo)
     {
         // A null argument leaves all current values untouched.
         if (licenseInfo == null)

@@ -120,7 +120,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
     /// </summary>
     private readonly ILicenseManager? _licenseManager;
     private readonly IRalrinorLogger _llog;
-    private LicenseInfo? _licenseInfo;
+    private Models.LicenseInfo? _licenseInfo;
 
     #endregion
 
@@ -695,7 +695,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
     /// This property ensures consistent status reporting even when SDK methods
     /// are called directly by the UI.
     /// </summary>
-    public LicenseInfo? LicenseInfo
+    public Models.LicenseInfo? LicenseInfo
     {
         // GetLicenseInfo sets the cache itself on success, so the assignment below repeats that
         // value.
@@ -731,12 +731,12 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
     /// Clients should call this method first when consuming LSR API,
     /// then they can use the LicenseInfo property to access the data.
     /// </summary>
-    public LMOptional<LicenseInfo> GetLicenseInfo()
+    public LMOptional<Models.LicenseInfo> GetLicenseInfo()
     {
         if (_licenseManager == null)
         {
             _llog.Error("LicenseManager instance is null, cannot retrieve activated_trial_license info");
-            return new LMOptional<LicenseInfo>("\"LicenseManager instance is null, cannot retrieve activated_trial_license info\"");
+            return new LMOptional<Models.LicenseInfo>("\"LicenseManager instance is null, cannot retrieve activated_trial_license info\"");
         }
 
         // If we have a manually set _licenseInfo but no current license in SDK,
@@ -746,7 +746,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
             // A cached value with no SDK license is kept, which preserves an expired-trial entry
             // set during trial activation.
             _llog.Debug("Returning manually set LicenseInfo (no current license in SDK)");
-            return new LMOptional<LicenseInfo>(_licenseInfo);
+            return new LMOptional<Models.LicenseInfo>(_licenseInfo);
         }
        
         try
@@ -768,7 +768,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
             // Building this also calls GetStatus for the Status text, which refreshes _status and
             // therefore IsActive.
-            LicenseInfo result = new()
+            Models.LicenseInfo result = new()
             {
                 LicenseType = licType.HasValue ? licType.Value.ToLSRLicenseType() : default, //get from service
 
@@ -818,12 +818,12 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
             // Config is updated from result before the value is cached, so both reflect the same
             // snapshot.
-            return new LMOptional<LicenseInfo>(result);
+            return new LMOptional<Models.LicenseInfo>(result);
         }
         catch (Exception e)
         {
             _llog.Error("GetLicenseInfo:", e);
-            return new LMOptional<LicenseInfo>(e.Message);
+            return new LMOptional<Models.LicenseInfo>(e.Message);
         }
     }
 

@@ -28,7 +28,7 @@ namespace Ralrinor.LicenseManager.ViewModels
         /// </summary>
         /// <param name="licenseInfo">The license information to be displayed in the view model.</param>
         /// <returns>A new instance of IProductDetailsViewModel.</returns>
-        public IProductDetailsViewModel Create(LicenseInfo? licenseInfo) {
+        public IProductDetailsViewModel Create(Models.LicenseInfo? licenseInfo) {
             // Get the logger from the service provider.
             var logger = _serviceProvider
                 .GetRequiredService<IRalrinorLogger>();
@@ -51,7 +51,7 @@ namespace Ralrinor.LicenseManager.ViewModels
         /// <param name="ralrinorLogger">The logger used for error handling and diagnostics.</param>
         /// <param name="info">The license information to be displayed.</param>
         /// <exception cref="ArgumentNullException">Thrown when info is null.</exception>
-        public ProductDetailsViewModel(IRalrinorLogger ralrinorLogger, LicenseInfo info)
+        public ProductDetailsViewModel(IRalrinorLogger ralrinorLogger, Models.LicenseInfo info)
         {
             // Validate that the license info is not null before initialization.
             ArgumentNullException.ThrowIfNull(info);
@@ -65,7 +65,7 @@ namespace Ralrinor.LicenseManager.ViewModels
         /// <summary>
         /// The license information to display.
         /// </summary>
-        LicenseInfo? _info;
+        Models.LicenseInfo? _info;
         readonly IRalrinorLogger _logger;
         // Property change event for data binding.
         public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
@@ -74,7 +74,7 @@ namespace Ralrinor.LicenseManager.ViewModels
         /// Maps license properties to display properties.
         /// </summary>
         /// <param name="info">The license information to use for updating the view model.</param>
-        public void Update(LicenseInfo info) {
+        public void Update(Models.LicenseInfo info) {
             // Store the license info.
             _info = info;
             // Map license properties to display properties.
