@@ -10,7 +10,8 @@ namespace Ralrinor.LicenseManager;
 public struct LMOptional<T>
 {
     /// <summary>
-    /// Holds default(T) on error results; read it through Value, which checks HasValue first.
+    /// Holds default(T) on error results; Value checks HasValue first, while ToString and
+    /// DebugString read it directly so that error results print too.
     /// </summary>
     private readonly T _value;
     public T Value
@@ -101,18 +102,18 @@ public struct LMOptional<T>
             return string.Join(", ", Messages) ?? "";
         }
 
-        return $"<{typeof(T).Name}>: Value={Value}";
+        return $"<{typeof(T).Name}>: Value={_value}";
     }
 
     public string DebugString()
     {
         if (Messages is {Count: > 0})
         {
-            return $"<{typeof(T).Name}>: Value={Value}, Messages={string.Join(", ", Messages)}";
+            return $"<{typeof(T).Name}>: Value={_value}, Messages={string.Join(", ", Messages)}";
         }
         else
         {
-            return $"<{typeof(T).Name}>: Value={Value}";
+            return $"<{typeof(T).Name}>: Value={_value}";
         }
     }
 }

@@ -293,7 +293,7 @@ internal class ActivateKeyViewModel : ObservableValidator, IActivateKeyViewModel
             }
             else
             {
-                _logger!.Debug(LM_PASS_ACIVATE);
+                _logger?.Debug(LM_PASS_ACIVATE);
                 ActivatedMessage = LM_PASS_ACIVATE;
             }
 

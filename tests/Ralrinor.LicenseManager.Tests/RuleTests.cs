@@ -28,6 +28,12 @@ public class LMOptionalTests
         Assert.Equal("done", new LMOptional<int>(7, "done").ToString());
         Assert.Equal("a, b", new LMOptional<int>(new List<string> { "a", "b" }).ToString());
     }
+
+    [Fact]
+    public void DebugString_OnAnErrorResult_ListsItsMessages()
+    {
+        Assert.Equal("<Int32>: Value=0, Messages=a, b", new LMOptional<int>(new List<string> { "a", "b" }).DebugString());
+    }
 }
 
 public class LicExtensionsTests
