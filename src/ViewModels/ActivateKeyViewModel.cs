@@ -22,7 +22,7 @@ internal class ActivateKeyViewModel : ObservableValidator, IActivateKeyViewModel
 
     internal const string LM_FAIL_ACTIVATE = "Failed to activate the license.";
     internal const string LM_NOT_AVAILABLE = "License manager is not available.";
-    internal const string LM_PASS_ACIVATE = "License activated successfully.";
+    internal const string LM_PASS_ACTIVATE = "License activated successfully.";
 
     private bool _activateEnable;
     private string? _entryKey;
@@ -293,8 +293,8 @@ internal class ActivateKeyViewModel : ObservableValidator, IActivateKeyViewModel
             }
             else
             {
-                _logger?.Debug(LM_PASS_ACIVATE);
-                ActivatedMessage = LM_PASS_ACIVATE;
+                _logger?.Debug(LM_PASS_ACTIVATE);
+                ActivatedMessage = LM_PASS_ACTIVATE;
             }
 
         }

@@ -18,7 +18,7 @@ public interface IActivationViewModel {
 internal partial class ActivationViewModel : ObservableValidator, IActivationViewModel {
     internal const string LM_NOT_AVAILABLE = "License manager is not available.";
     internal const string LM_FAIL_ACTIVATE = "Failed to activate license.";
-    internal const string LM_PASS_ACIVATE = "License activated successfully.";
+    internal const string LM_PASS_ACTIVATE = "License activated successfully.";
     internal const string LM_FAIL_CUSTOMER_EMAIL = "Customer Email is enterer or is in correct.";
     internal const string LM_FAIL_CUSTOMER_CREATE = "Failed to create customer.";
 
@@ -57,7 +57,7 @@ internal partial class ActivationViewModel : ObservableValidator, IActivationVie
         // typing stops at the empty-email check.
         CustomerEmail = string.Empty;
         DeactivateLicenseAsync = new AsyncRelayCommand( deactivate_license_async );
-        GetTrialLicenseAsync = new AsyncRelayCommand( get_trail_license_async );
+        GetTrialLicenseAsync = new AsyncRelayCommand( get_trial_license_async );
     }
 
 
@@ -89,7 +89,7 @@ internal partial class ActivationViewModel : ObservableValidator, IActivationVie
         }
     }
 
-    private async Task get_trail_license_async() {
+    private async Task get_trial_license_async() {
         if ( _licman == null ) {
             ActivatedSuccess = false;
             ActivatedMessage = LM_NOT_AVAILABLE;
@@ -127,7 +127,7 @@ internal partial class ActivationViewModel : ObservableValidator, IActivationVie
             return;
         } else {
             if ( optional_activate.Value ) {
-                _logger?.Debug( LM_PASS_ACIVATE );
+                _logger?.Debug( LM_PASS_ACTIVATE );
                 return;
             }
             _logger?.Debug( LM_FAIL_ACTIVATE );

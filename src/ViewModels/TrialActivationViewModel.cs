@@ -53,7 +53,7 @@ namespace Ralrinor.LicenseManager.ViewModels
 
         internal const string LM_NOT_AVAILABLE = "License manager is not available.";
         internal const string LM_FAIL_ACTIVATE = "Failed to activate the license.";
-        internal const string LM_PASS_ACIVATE = "License activated successfully.";
+        internal const string LM_PASS_ACTIVATE = "License activated successfully.";
         internal const string LM_FAIL_CUSTOMER_EMAIL = "Email is incorrect.";
         internal const string LM_FAIL_CUSTOMER_CREATE = "Failed to create customer, check email format.";
 
@@ -67,7 +67,7 @@ namespace Ralrinor.LicenseManager.ViewModels
         {
             _licman = licman;
             _logger = ralrinorLogger;
-            GetTrialLicenseAsync = new AsyncRelayCommand(get_trail_license_async);
+            GetTrialLicenseAsync = new AsyncRelayCommand(get_trial_license_async);
 
             // Without a license manager there is no event to follow. The command still runs and
             // reports the missing manager.
@@ -92,7 +92,7 @@ namespace Ralrinor.LicenseManager.ViewModels
             }
         }
 
-        private async Task get_trail_license_async()
+        private async Task get_trial_license_async()
         {
             try
             {
@@ -151,8 +151,8 @@ namespace Ralrinor.LicenseManager.ViewModels
                     return;
                 }
 
-                _logger.Debug(LM_PASS_ACIVATE);
-                ActivatedMessage = LM_PASS_ACIVATE;
+                _logger.Debug(LM_PASS_ACTIVATE);
+                ActivatedMessage = LM_PASS_ACTIVATE;
                 // On success the key comes only from LicenseInfo and is null if that is null.
                 var info = _licman.LicenseInfo;
 
@@ -165,7 +165,7 @@ namespace Ralrinor.LicenseManager.ViewModels
                 // so the command's task completes normally.
                 ActivatedSuccess = false;
                 ActivatedMessage = "Failed to activate the license. Unexpected error occurred.";
-                _logger?.Error("Unhandled exception in get_trail_license_async:", ex);
+                _logger?.Error("Unhandled exception in get_trial_license_async:", ex);
             }
         }
 
