@@ -294,7 +294,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
     /// <summary>
     /// Activates the license
-    /// Wraps ISDKApi.LicenseManager.ILicenseManager.ActivateLicense()
+    /// Wraps LicenseSpring.ILicenseManager.ActivateLicense()
     /// </summary>
     /// <param name="license_key"></param>
     /// <returns></returns>
@@ -355,7 +355,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
     /// <summary>
     /// Deactivates the license and clears local storage
-    /// Wraps ISDKApi.LicenseManager.ILicenseManager.DeactivateLicense()
+    /// Wraps LicenseSpring.ILicense.Deactivate()
     /// </summary>
     /// <returns></returns>
     public async Task<LMOptional<bool>> DeactivateAndClearLocalStorageAsync()
@@ -417,7 +417,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
     /// <summary>
     /// Deactivates the license
-    /// Wraps ISDKApi.LicenseManager.ILicenseManager.DeactivateLicense()
+    /// Wraps LicenseSpring.ILicense.Deactivate()
     /// </summary>
     /// <returns></returns>
     public async Task<LMOptional<bool>> DeactivateLicenseAsync()
@@ -492,7 +492,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
     /// <summary>
     /// Gets and activates a trial license
-    /// Wraps ISDKApi.LicenseManager.ILicenseManager.GetTrialLicense()
+    /// Wraps LicenseSpring.ILicenseManager.GetTrialLicense()
     /// </summary>
     /// <param name="customer">Optional - Customer details for trial license</param>
     /// <returns></returns>
@@ -727,7 +727,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
     }
 
     /// <summary>
-    /// Gets the activated_trial_license information and updates the cached _licenseInfo.
+    /// Gets the license information and updates the cached _licenseInfo.
     /// Clients should call this method first when consuming LSR API,
     /// then they can use the LicenseInfo property to access the data.
     /// </summary>
@@ -932,7 +932,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
             ILicenseManager licenseManager = LicenseSpring.LicenseManager.GetInstance();
 
-            //important - refresh/recreate activated_trial_license when not fetching the info anymore - to avoid users confusion
+            //important - refresh/recreate license when not fetching the info anymore - to avoid users confusion
             ILicense? lic;
             try
             {
