@@ -803,7 +803,7 @@ internal class LSRLicManager : ILSRLicManager, IDisposable
 
             // Without a license this becomes 0, not null, unlike the other grace fields below,
             // which stay null.
-            result.SubscriptionGracePeriod = (uint?)(license?.SubscriptionGracePeriod().ToDays() ?? 0);
+            result.SubscriptionGracePeriod = license?.SubscriptionGracePeriod().ToDays() ?? 0;
             result.GracePeriodEndDateTime = license?.GracePeriodEndDateTime();
             result.GracePeriodHoursRemaining = license?.GracePeriodHoursRemaining();
             result.IsGracePeriodStarted = license?.IsGracePeriodStarted();

@@ -90,8 +90,8 @@ namespace Ralrinor.LicenseManager.ViewModels
             }
             // Every value other than KeyBased, including a missing info, shows "User-based".
             AuthorizationType = _info?.AuthorizationType == Ralrinor.LicenseManager.AuthorizationType.KeyBased
-                ? "LicenseKey-based"
-                : "User-based";
+                ? ViewModelHelpers.STR_AUTHKEYBASED
+                : ViewModelHelpers.STR_AUTHUSERBASED;
             // Null when the license has no key.
             Key = _info?.LicenseKey;
         }
